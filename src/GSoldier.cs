@@ -194,7 +194,7 @@ public class GSoldier : GObject
 	void check_attack()
 	{
 		if (m_changestate >= BState.Damage
-		|| m_chp <= 0 || GameRuns.m_state >= GameRuns.GameState.GameOver) {
+		|| m_chp <= 0 || GameRuns.m_state >= GameRuns.GameState.BFailed) {
 			return;
 		}
 		m_hits.Clear();
@@ -353,7 +353,7 @@ public class GSoldier : GObject
 			m_state = m_changestate;
 			m_anim.Play(m_aniname + "@2x");
 		}
-		if (GameRuns.m_state >= GameRuns.GameState.GameOver) {
+		if (GameRuns.m_state >= GameRuns.GameState.BFailed) {
 			return;
 		}
 		// HPゲージ表示.

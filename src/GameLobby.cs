@@ -60,6 +60,8 @@ public class GameLobby : GameBasic {
 	public AudioSource				m_bgm;
 	public AudioClip[]				m_snd;					// 0:touch, 1:setting_in, 2:item_purchase, 3:denied, 4:upgrade
 
+	public Camera[]					m_cameras;
+
 	public GameObject[]				m_scrollAnchors;
 	public UIPanel[]				m_scrollPanels;
 	public GameObject[]				m_scrollGrids;
@@ -81,6 +83,7 @@ public class GameLobby : GameBasic {
 		int m_currentselect_zone = 0;
 
 	private int						m_curworld = -1;
+	public static int m_current_worldno { get { return GetGameLobby().m_curworld; } }
 	private int						m_selecttab;
 	private int						m_selectsub;
 	private int						m_unlock_index;
@@ -91,6 +94,22 @@ public class GameLobby : GameBasic {
 	private int[]					m_select_skillidx = new int[8];
 
 	void Awake() {
+	}
+
+	public static GameLobby GetGameLobby() {
+		return GameObject.FindWithTag("GameState").GetComponent<GameLobby>();
+	}
+
+	public void play_wave(int idx) {
+		define.Instance.PlayWave(GetComponent<AudioSource>(), m_snd[idx]);
+	}
+
+	public int GetSelectTab() {
+		return m_selecttab;
+	}
+
+	public int GetSelectSubTab() {
+		return m_selectsub;
 	}
 
 	void OnDestroy() {
@@ -264,7 +283,7 @@ public class GameLobby : GameBasic {
 		return loadingobject;
 	}
 
-	private void set_coinText() {
+	public void set_coinText() {
 		int gold = define._coin;
 		if(gold > 999999)
 			gold = 999999;
@@ -340,7 +359,7 @@ public class GameLobby : GameBasic {
 		define.Instance.save_information();
 	}
 
-	private void set_skillpanel() {
+	public void set_skillpanel() {
 		SkillDB skillDB;
 		for(int i=0 ; i<8 ; i++) {
 			skillDB = SkillData.arrays[i];
@@ -396,7 +415,7 @@ public class GameLobby : GameBasic {
 		}
 	}
 
-	private void set_weaponpanel() {
+	public void set_weaponpanel() {
 		int cnt =0;
 		WeaponDB weaponDB;
 		for(int i=1 ; i<WeaponData.arrays.Count ; cnt++, i++) {
@@ -434,7 +453,7 @@ public class GameLobby : GameBasic {
 		}
 	}
 
-	private void set_armypanel() {
+	public void set_armypanel() {
 		int cnt = 0, cnt2 = 0;
 		int idx;
 		MobDB mobDB;
@@ -1036,6 +1055,10 @@ public class GameLobby : GameBasic {
 		define.Instance.set_active_collider(m_panels[9].gameObject, false);
 		define.Instance.set_active_collider(m_panels[13].gameObject, false);
 
+		CheckMarketReview();
+	}
+
+	public void CheckMarketReview() {
 		if(define._worldno == 0 && define._stageno == 5 && define._isreview == 0) {
 			AlertWindow.create_alertview(define.Instance.get_string(147));
 		}
@@ -1242,7 +1265,7 @@ public class GameLobby : GameBasic {
 		define.Instance.set_collider(m_panels[12].gameObject, true);
 	}
 
-	private GameObject m_loading;
+	public GameObject m_loading;
 	void failed_purchase(string message) {
 		remove_loadingbar();
 		onClickExitCash();
@@ -1285,19 +1308,26 @@ public class GameLobby : GameBasic {
 
 	void success_purchase(GooglePurchase info) {
 		define.Instance.PlayWave(GetComponent<AudioSource>(), m_snd[2]);
+		processPurcaseProduct(info.productId);
+		GoogleIAB.consumeProduct(GoogleIAB.m_currentpurchase_item);
+
+		onClickExitCash();
+	}
+
+	public void processPurcaseProduct(string productId) {
 		int index=0;
 
-		if(info.productId == ("android.test.purchased"))
+		if(productId == ("android.test.purchased"))
 			index = m_googleiap;
-		else if(info.productId.CompareTo("com.enternityhero.fhgold0000") == 0)
+		else if(productId.CompareTo("com.enternityhero.fhgold0000") == 0)
 			index = 0;
-		else if(info.productId.CompareTo("com.enternityhero.fhgold0001") == 0)
+		else if(productId.CompareTo("com.enternityhero.fhgold0001") == 0)
 			index = 1;
-		else if(info.productId.CompareTo("com.enternityhero.fhgold0002") == 0)
+		else if(productId.CompareTo("com.enternityhero.fhgold0002") == 0)
 			index = 2;
-		else if(info.productId.CompareTo("com.enternityhero.fhgold0003") == 0)
+		else if(productId.CompareTo("com.enternityhero.fhgold0003") == 0)
 			index = 3;
-		else if(info.productId.CompareTo("com.enternityhero.fhgold0004") == 0)
+		else if(productId.CompareTo("com.enternityhero.fhgold0004") == 0)
 			index = 4;
 		
 		define._debugtext1 = "success_purchase : "+index;
@@ -1316,9 +1346,6 @@ public class GameLobby : GameBasic {
 		define._ispurchase = 1;
 		set_coinText();
 		define.Instance.save_information();
-		GoogleIAB.consumeProduct(GoogleIAB.m_currentpurchase_item);
-
-		onClickExitCash();
 	}
 
 	private void onClickGoToTitle() {

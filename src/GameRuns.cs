@@ -837,6 +837,11 @@ public class GameRuns : GameBasic
 		}	
 	}
 
+	public static GameRuns GetGameRuns()
+	{
+		return GameObject.FindWithTag("GameState").GetComponent<GameRuns>();
+	}
+
 	public override void GUIGameEndMode_Destory()
 	{
 	}

@@ -520,16 +520,20 @@ public class define
 	public static bool debug = false;
     public static bool tstore = false;
     public static int app_idnr = 0;
-}
-/// <summary>
-/// Static state of the current run shared across scenes; reset_information sets the world and stage
-/// back to 0.
-/// </summary>
-public class GameRuns
-{
-    public static int m_gamemode = 0;
-    public static int m_level = 0;
-    public static int m_worldno = 0;
-    public static int m_stageno = 0;
-    public static bool m_game_state = false;
+    public static bool _isEnableBanner = false;
+
+    public static int get_skillLv(int index) { return _skillLv[index]; }
+    public static void add_skillLv(int index, int add) { _skillLv[index] += add; }
+    public static int get_armyLv(int index) { return _armyLv[index]; }
+    public static void set_armyLv(int index, int lv) { _armyLv[index] = lv; }
+    public static void add_armyLv(int index, int add) { _armyLv[index] += add; }
+    public static void set_weaponLv(int index, int lv) { _weaponLv[index] = lv; }
+    public void AddClickEventListener(GameObject go, UIEventListener.VoidDelegate onClick)
+    {
+        UIEventListener.Get(go).onClick = onClick;
+    }
+    public void SendGoogleAnalytics(GAEvent gaEvent)
+    {
+        gaEvent.Send();
+    }
 }
