@@ -182,7 +182,7 @@ namespace UnityEngine
 			if (((Behaviour)c).enabled && c.gameObject.activeInHierarchy) Call(c, "OnEnable");
 		}
 
-		internal static IEnumerable<GameObject> Live()
+		public static IEnumerable<GameObject> Live()
 		{
 			foreach (GameObject go in s_objects.ToArray()) if (go.activeInHierarchy) yield return go;
 		}
