@@ -60,14 +60,20 @@ namespace EasyMotion2D
 		public SpriteAnimationState current { get { return m_current; } }
 
 		public void Play() { Play(defaultClip); }
+		/// <summary>Plays from the state's time; a stopped or finished clip is rewound.</summary>
 		public void Play(string name)
 		{
-			m_current = this[name];
-			m_current.time = 0f;
+			SpriteAnimationState next = this[name];
+			if (m_current != next) Stop();
+			m_current = next;
 			m_plays++;
 		}
-		public void Stop() { m_current = null; }
-		public void StopAll() { m_current = null; }
+		public void Stop()
+		{
+			if (m_current != null) m_current.time = 0f;
+			m_current = null;
+		}
+		public void StopAll() { Stop(); }
 
 		void IClipPlayer.Tick(float dt)
 		{
@@ -86,7 +92,7 @@ namespace EasyMotion2D
 			if (m_current == s && m_plays == plays && s.time >= s.length)
 			{
 				if (s.loop) s.time -= s.length;
-				else m_current = null;
+				else Stop();
 			}
 		}
 	}
