@@ -257,7 +257,7 @@ public class GameLobby : GameBasic {
 					define._armyindex[mobDB1.slot] = (mobDB1.idx+1);
 					for(int i=0 ; i<5 ; i++) {
 						if(define._selected_army[i] == 0) {
-							define._selected_army[i] = (mobDB1.slot+1);
+							define._selected_army[i] = (mobDB1.idx+1);
 							break;
 						}
 					}

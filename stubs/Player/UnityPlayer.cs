@@ -46,10 +46,13 @@ public static class UnityPlayer
 		return false;
 	}
 
+	/// <summary>Loads the scene and runs its first frame (its scripts' Start), as the player does
+	/// before it takes any input.</summary>
 	public static void Load(string indexOrName)
 	{
 		int index;
 		Engine.LoadLevelNow(int.TryParse(indexOrName, out index) ? index : Engine.SceneIndex(indexOrName));
+		Engine.Frame();
 	}
 
 	/// <summary>Runs frames of 1/30 s for that many seconds, or until the game quits.</summary>
