@@ -59,6 +59,8 @@ namespace EasyMotion2D
 		/// <summary>The clip playing, or null.</summary>
 		public SpriteAnimationState current { get { return m_current; } }
 
+		/// <summary>The default clip plays automatically when the object is enabled.</summary>
+		void OnEnable() { if (defaultClip.Length > 0) Play(); }
 		public void Play() { Play(defaultClip); }
 		/// <summary>Plays from the state's time; a stopped or finished clip is rewound.</summary>
 		public void Play(string name)

@@ -63,11 +63,12 @@ public static class UnityPlayer
 	}
 
 	/// <summary>NGUI's click on a live object with an enabled collider: OnPress(true), OnClick,
-	/// OnPress(false); then one frame.</summary>
+	/// OnPress(false), after the frame's Start calls; then the rest of the frame.</summary>
 	public static bool Tap(string name)
 	{
 		GameObject go = Clickable(name);
 		if (go == null) { Console.WriteLine("no clickable " + name); return false; }
+		Engine.RunStarts();
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);

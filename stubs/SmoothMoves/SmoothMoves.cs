@@ -29,6 +29,8 @@ namespace SmoothMoves
 
 		public void RegisterUserTriggerDelegate(UserTriggerDelegate triggerDelegate) { m_triggers.Add(triggerDelegate); }
 		public void SetMeshColor(Color meshColor) { mMeshColor = meshColor; }
+		/// <summary>The default clip plays automatically when the object is enabled.</summary>
+		void OnEnable() { if (defaultClip.Length > 0) Play(); }
 		public void Play() { Play(defaultClip); }
 		public void Play(string clipName) { m_clip = clipName; m_time = 0f; m_plays++; }
 		public void Stop() { m_clip = null; }

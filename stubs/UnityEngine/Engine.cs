@@ -109,15 +109,7 @@ namespace UnityEngine
 		/// <summary>Runs one frame of 1/30 s (scaled by Time.timeScale).</summary>
 		public static void Frame()
 		{
-			for (bool more = true; more; )
-			{
-				more = false;
-				foreach (Component c in s_behaviours.ToArray())
-				{
-					MonoBehaviour b = c as MonoBehaviour;
-					if (b != null && !b.m_started && b.m_awoken && Runs(b)) { b.m_started = true; Call(b, "Start"); more = true; }
-				}
-			}
+			RunStarts();
 			Each("Update");
 			StepCoroutines();
 			foreach (Component c in s_behaviours.ToArray())
@@ -129,6 +121,21 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Input.EndFrame();
 			if (s_pendingLevel >= 0) LoadLevelNow(s_pendingLevel);
+		}
+
+		/// <summary>Start for every live behaviour that has not started, as a frame begins; input
+		/// reaches the scripts after it.</summary>
+		public static void RunStarts()
+		{
+			for (bool more = true; more; )
+			{
+				more = false;
+				foreach (Component c in s_behaviours.ToArray())
+				{
+					MonoBehaviour b = c as MonoBehaviour;
+					if (b != null && !b.m_started && b.m_awoken && Runs(b)) { b.m_started = true; Call(b, "Start"); more = true; }
+				}
+			}
 		}
 
 		static bool Runs(Behaviour b) { return !b.m_destroyed && b.enabled && b.gameObject.activeInHierarchy; }
