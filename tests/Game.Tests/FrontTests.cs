@@ -135,12 +135,24 @@ public class FrontTests : GameTest
 	}
 
 	[Fact]
-	public void J6_review_alert_YES_opens_the_store_page()
+	public void J6_review_alert_YES_opens_the_store_and_records_the_review_NO_only_leaves()
 	{
-		OpenMenu();
+		define._prologue = 1;
+		define.Instance.save_information();
+		Start(4);
+		Wait(0.1f);
+		AlertWindow.create_alertviewWithType("review?", AlertWindow.AlertType.Alert_Review);
+		Tap("butAlertNO");
+		Assert.True(AutoFade.Instance.m_Fading);
+		Assert.Equal(0, PlayerPrefs.GetInt("review", 0));
+		Assert.DoesNotContain("[url]", Output);
+
+		Start(4);
+		Wait(0.1f);
 		AlertWindow.create_alertviewWithType("review?", AlertWindow.AlertType.Alert_Review);
 		Tap("butAlertYES");
 		Assert.Contains("[url] https://play.google.com/store/apps/details?id=com.elmeren.eternityhero&reviewId=0", Output);
+		Assert.Equal(1, PlayerPrefs.GetInt("review", 0));
 		Assert.False(IsLive("butAlertYES"));
 		Assert.False(UnityPlayer.Quit);
 	}
