@@ -19,7 +19,6 @@ namespace EasyMotion2D
 
 	public class SpriteAnimationEvent
 	{
-		public string functionName;
 		public int intParameter;
 	}
 
@@ -89,7 +88,7 @@ namespace EasyMotion2D
 			{
 				if (m_current != s || m_plays != plays) return;
 				if (e.time > from && e.time <= s.time)
-					SendMessage(e.name, new SpriteAnimationEvent { functionName = e.name, intParameter = e.intParameter }, SendMessageOptions.DontRequireReceiver);
+					SendMessage(e.name, new SpriteAnimationEvent { intParameter = e.intParameter }, SendMessageOptions.DontRequireReceiver);
 			}
 			if (m_current == s && m_plays == plays && s.time >= s.length)
 			{

@@ -48,8 +48,6 @@ namespace UnityEngine
 		static int s_pendingLevel = -1;
 
 		public static bool quitRequested;
-		public static int loadedLevel = -1;
-		public static string loadedLevelName = string.Empty;
 
 		// ---- host side: registration, loading, stepping ----
 
@@ -79,14 +77,12 @@ namespace UnityEngine
 			s_pendingDestroy.Clear();
 			s_pendingLevel = -1;
 			quitRequested = false;
-			loadedLevel = -1;
 			Time.timeScale = 1f;
 			Time.time = 0f;
 			Input.Clear();
 			Random.rng = new System.Random(seed);
 		}
 
-		public static string SceneName(int buildIndex) { return s_scenes[buildIndex].Key; }
 		public static int SceneIndex(string name)
 		{
 			foreach (KeyValuePair<int, KeyValuePair<string, Action>> s in s_scenes) if (s.Value.Key == name) return s.Key;
@@ -100,9 +96,7 @@ namespace UnityEngine
 			s_pendingLevel = -1;
 			foreach (GameObject go in s_objects.ToArray())
 				if (!go.m_template && !go.m_destroyed && go.transform.parent == null && !go.m_keep) DestroyNow(go);
-			loadedLevel = buildIndex;
-			loadedLevelName = s_scenes[buildIndex].Key;
-			Console.WriteLine("[scene] " + buildIndex + " " + loadedLevelName);
+			Console.WriteLine("[scene] " + buildIndex + " " + s_scenes[buildIndex].Key);
 			Build(s_scenes[buildIndex].Value);
 		}
 
@@ -301,7 +295,6 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name);
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			dst.m_active = src.m_active;
 			Transform st = src.transform, dt = dst.transform;
 			if (parent != null) { dt.m_parent = parent; parent.m_children.Add(dt); }

@@ -54,16 +54,13 @@ namespace UnityEngine
 		internal bool m_template;
 		internal bool m_keep;
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
 			Engine.Attach(this, new Transform());
 			Engine.Created(this);
 		}
-		internal GameObject(string name, bool bare) { this.name = name; }
 
 		public Transform transform { get { return (Transform)m_components[0]; } }
 		public GameObject gameObject { get { return this; } }
@@ -211,8 +208,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int index) { return m_children[index]; }
 
 		public Vector3 lossyScale
 		{
