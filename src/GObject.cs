@@ -61,16 +61,15 @@ public class GObject : MonoBehaviour {
 	}
 	public void addFlag(uint flag)
 	{
-		if( (m_flag & flag)== 0 ){
+		if( (m_flag & flag)!= flag ){
 			m_flag |= flag;
 		}
 	}
 	public void popFlag(uint flag)
 	{
 		if( (m_flag & flag)!= 0 ){
-			// XOR clears the bit only because the check above confirms it is set, just as addFlag
-			// ORs only when the bit is unset. Flags combine, so EF_BLOW|EF_KNOCKDOWN is 0x03.
-			m_flag ^= flag;
+			// Clears only the given bits; flags combine, so EF_BLOW|EF_KNOCKDOWN is 0x03.
+			m_flag &= ~flag;
 		}		
 	}
 

@@ -418,11 +418,11 @@ public class define
     public static uint setFlag(uint flag, uint c)
 	{
 		// The result equals flag OR c whether or not the bits were already set.
-		if((flag & c) == 0x0) flag |= c;
+		if((flag & c) != c) flag |= c;
 		return flag;
 	}
 
-    public void GetBezierCurv3D(Vector3 outv, Vector3 p1, Vector3 p2, Vector3 p3, float t)
+    public void GetBezierCurv3D(ref Vector3 outv, Vector3 p1, Vector3 p2, Vector3 p3, float t)
     {
         float inv_t, inv_t_sq;
         inv_t = 1.0f - t;
