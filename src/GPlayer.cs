@@ -767,6 +767,9 @@ public class GPlayer : GObject {
 		else if(m_state == PlayerState.State_ThrowSword) {	// 소드 무공스킬이면
 			m_throwtimer = 0.1f;
 		}
+		else if(m_state == PlayerState.State_Food) {	// its idle clip sends no EndSkill
+			set_anim(PlayerState.State_Idle,"Heroidle");
+		}
 	}
 	
 	void onClickMove(int type) {
