@@ -91,12 +91,13 @@ public class GThrow : MonoBehaviour
 				
 				GameObject[] mobs = GameObject.FindGameObjectsWithTag(m_targetTag);
 				foreach (GameObject mob in mobs) {
-					if (cnt++ >= 3) {
+					if (cnt >= 3) {
 						break;
 					}
 					float distance = Mathf.Abs (m_target.x - mob.transform.position.x);
 					if (distance < 50f) {
 						mob.SendMessage("set_damage", m_atk, SendMessageOptions.DontRequireReceiver);
+						cnt++;
 					}
 				}
 				m_runs.SendMessage("play_wave", 22, SendMessageOptions.DontRequireReceiver);
