@@ -43,7 +43,7 @@ public class GProgressBar : MonoBehaviour
 
 	public	void ResetToStart()
 	{
-		Progress = 1f;
+		Progress = 0f;
 	}
 
 }

@@ -53,7 +53,7 @@ public class UIPanelMessagebox : MonoBehaviour
 
 	void OnDisable()
 	{
-		m_instance = null;
+		if (m_instance == this) m_instance = null;
 	}
 
     void Update()
@@ -78,12 +78,10 @@ public class UIPanelMessagebox : MonoBehaviour
 
 	public static void ShowMessagebox(Transform parent, string msg, Type type, GameObject hook, int attribut)
 	{
-		// If a box is already open, this call only destroys that box and returns, so the new
-		// message is not shown until a later call.
+		// If a box is already open, that box is destroyed and the new one takes its place.
 		if(m_instance != null)
 		{
 			Destroy(m_instance.gameObject);
-            return;
 		}
 		GameObject prefab = Instantiate(Resources.Load("panel/PanelMessagebox")) as GameObject;		
 		prefab.transform.parent = parent;

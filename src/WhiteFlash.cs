@@ -38,6 +38,6 @@ public class WhiteFlash : MonoBehaviour {
 	}
 	void createflash(int type)
 	{
-		m_type = 0;
+		m_type = type;
 	}
 }
