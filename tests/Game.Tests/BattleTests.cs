@@ -138,6 +138,49 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void The_bread_store_skill_leaves_the_hero_free_to_move()
+	{
+		define._selected_skill[0] = 3;
+		Battle(0, 0);
+		TapWhenReady("butSkill00", 11);
+		UnityPlayer.Hold("butMoveRight", 1f);
+		Assert.True(X("Player") > 300f);
+	}
+
+	[Fact]
+	public void A_bomb_hurts_up_to_three_enemies_near_where_it_lands()
+	{
+		Battle(0, 0);
+		GameObject state = GameObject.FindWithTag("GameState");
+		int goblin = 0; // a literal 0 would pick the SendMessageOptions overload
+		for (int i = 0; i < 5; i++) state.SendMessage("create_enemy", goblin);
+		GSoldier[] goblins = Array.ConvertAll(Array.FindAll(GameObject.FindGameObjectsWithTag("Mob"), go => !(go.GetComponent<GSoldier>() is GEnemyHome)), go => go.GetComponent<GSoldier>());
+		for (int i = 0; i < 5; i++)
+		{
+			goblins[i].m_speed = 0;
+			goblins[i].transform.position = new Vector3(i == 0 ? 900 : 500, goblins[i].transform.position.y, 0);
+		}
+		GameObject bomb = GameRuns.find_charobj("prefabs/bomb@2x");
+		bomb.transform.position = new Vector3(200, 100, 0);
+		bomb.SendMessage("set_target", goblins[1]);
+		bomb.SendMessage("set_atkpoint", 5);
+		Wait(1f);
+		Assert.Equal(new[] { 0, 5, 5, 5, 0 }, Array.ConvertAll(goblins, g => g.m_mhp - g.m_chp));
+	}
+
+	[Fact]
+	public void Flags_add_and_clear_only_the_bits_given()
+	{
+		GObject fighter = new GameObject("fighter").AddComponent<GObject>();
+		fighter.m_flag = GObject.EF_BLOW;
+		fighter.addFlag(GObject.EF_BLOW | GObject.EF_KNOCKDOWN);
+		Assert.Equal(GObject.EF_BLOW | GObject.EF_KNOCKDOWN, fighter.m_flag);
+		fighter.popFlag(GObject.EF_BLOW | GObject.EF_BLOWPER);
+		Assert.Equal(GObject.EF_KNOCKDOWN, fighter.m_flag);
+		Assert.Equal(GObject.EF_BLOW | GObject.EF_KNOCKDOWN, define.setFlag(GObject.EF_BLOW, GObject.EF_BLOW | GObject.EF_KNOCKDOWN));
+	}
+
+	[Fact]
 	public void J18_a_destroyed_home_shows_the_gold_and_ok_saves_coins_and_progress()
 	{
 		Battle(0, 0);

@@ -1,3 +1,4 @@
+using System;
 using EasyMotion2D;
 using UnityEngine;
 using Xunit;
@@ -15,7 +16,7 @@ public class ComponentTests : GameTest
 	}
 
 	[Fact]
-	public void Progress_bar_holds_its_clip_still_at_the_clamped_time()
+	public void Progress_bar_starts_empty_and_holds_its_clip_still_at_the_clamped_time()
 	{
 		GameObject go = new GameObject("bar");
 		go.AddComponent<SpriteAnimation>();
@@ -23,7 +24,7 @@ public class ComponentTests : GameTest
 		Engine.Frame();
 		SpriteAnimationState state = bar.progressBarAnimation["progress"];
 		Assert.Same(state, bar.progressBarAnimation.current);
-		Assert.Equal(1f, state.normalizedTime);
+		Assert.Equal(0f, state.normalizedTime);
 		bar.Progress = 0.25f;
 		Engine.Frame();
 		Assert.Equal(0.25f, state.normalizedTime, 3);
@@ -32,18 +33,59 @@ public class ComponentTests : GameTest
 	}
 
 	[Fact]
-	public void White_flash_blinks_every_three_tenths_of_a_second()
+	public void White_flash_blinks_every_three_tenths_of_a_second_or_fades_in_and_goes()
 	{
 		GameObject go = new GameObject("flash");
 		SpriteRenderer sprite = go.AddComponent<SpriteRenderer>();
 		go.AddComponent<WhiteFlash>();
-		go.SendMessage("createflash", 1);
+		go.SendMessage("createflash", 0);
 		UnityPlayer.Wait(0.2f);
 		Assert.Equal(0f, sprite.color.a);
 		UnityPlayer.Wait(0.2f);
 		Assert.Equal(1f, sprite.color.a);
 		UnityPlayer.Wait(0.3f);
 		Assert.Equal(0f, sprite.color.a);
+
+		GameObject fade = new GameObject("fade");
+		sprite = fade.AddComponent<SpriteRenderer>();
+		fade.AddComponent<WhiteFlash>();
+		fade.SendMessage("createflash", 1);
+		UnityPlayer.Wait(0.5f);
+		Assert.InRange(sprite.color.a, 0.4f, 0.6f);
+		UnityPlayer.Wait(0.6f);
+		Assert.False(IsLive("fade"));
+	}
+
+	[Fact]
+	public void A_new_message_box_replaces_the_open_one()
+	{
+		Engine.RegisterPrefab("panel/PanelMessagebox", () =>
+		{
+			GameObject panel = new GameObject("PanelMessagebox");
+			UIPanelMessagebox box = panel.AddComponent<UIPanelMessagebox>();
+			box.m_strMessage = Kit.Text("strMessage", panel);
+			box.m_BtnYes = Kit.Obj("butYes", panel);
+			box.m_BtnNo = Kit.Obj("butNo", panel);
+			return panel;
+		});
+		Transform root = new GameObject("root").transform;
+		UIPanelMessagebox.ShowMessagebox(root, "first");
+		Engine.Frame();
+		UIPanelMessagebox.ShowMessagebox(root, "second");
+		Engine.Frame();
+		Assert.Equal("second", TextOf("strMessage"));
+		UIPanelMessagebox.ShowMessagebox(root, "third");
+		Engine.Frame();
+		Assert.Single(Array.FindAll(GameObject.FindGameObjectsWithTag("Untagged"), go => go.name.StartsWith("PanelMessagebox")));
+		Assert.Equal("third", TextOf("strMessage"));
+	}
+
+	[Fact]
+	public void Bezier_3d_returns_its_point_in_the_first_argument()
+	{
+		Vector3 point = Vector3.zero;
+		define.Instance.GetBezierCurv3D(ref point, new Vector3(0, 0, 0), new Vector3(4, 8, 2), new Vector3(8, 0, 4), 0.5f);
+		Assert.Equal(new Vector3(4, 4, 2), point);
 	}
 
 	[Fact]
