@@ -651,7 +651,7 @@ public class GSoldier : GObject
 
 		if (m_style == 3) {
 			foreach (GObject target in m_hits) {
-				float fvalue = target.transform.position.x - transform.position.x;
+				float fvalue = (target.transform.position.x - transform.position.x) * (m_type == BKind.Enemy ? -1f : 1f);
 				if (fvalue >= 0f && fvalue <= m_range && target.m_chp > 0) {
 					target.add_hp(hitpoint);
 					GameObject obj = GameRuns.find_charobj("prefabs/healing01@2x");

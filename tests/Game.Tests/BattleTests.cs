@@ -43,6 +43,12 @@ public class BattleTests : GameTest
 		Assert.Contains("[scene] " + scene, Output);
 	}
 
+	static GSoldier[] Soldiers(string tag)
+	{
+		GSoldier[] all = Array.ConvertAll(GameObject.FindGameObjectsWithTag(tag), go => go.GetComponent<GSoldier>());
+		return Array.FindAll(all, soldier => soldier != null && !(soldier is GEnemyHome));
+	}
+
 	static GSoldier FirstOf(string tag)
 	{
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag(tag))
@@ -166,6 +172,25 @@ public class BattleTests : GameTest
 		bomb.SendMessage("set_atkpoint", 5);
 		Wait(1f);
 		Assert.Equal(new[] { 0, 5, 5, 5, 0 }, Array.ConvertAll(goblins, g => g.m_mhp - g.m_chp));
+	}
+
+	[Fact]
+	public void An_enemy_healer_heals_a_hurt_ally_ahead_of_it()
+	{
+		Battle(0, 0);
+		int goblin = 0;
+		for (int i = 0; i < 2; i++) GameObject.FindWithTag("GameState").SendMessage("create_enemy", goblin);
+		GSoldier[] mobs = Soldiers("Mob");
+		mobs[1].m_style = 3;	// a healer, as the troop table's priests
+		mobs[1].m_range = 180f;
+		for (int i = 0; i < 2; i++)
+		{
+			mobs[i].m_speed = 0;
+			mobs[i].transform.position = new Vector3(1000 + 100 * i, mobs[i].transform.position.y, 0);
+		}
+		mobs[0].m_chp = mobs[0].m_mhp / 2;
+		Wait(3f);
+		Assert.True(mobs[0].m_chp > mobs[0].m_mhp / 2);
 	}
 
 	[Fact]
