@@ -314,7 +314,7 @@ public class GameLobby : GameBasic {
 			str = str.Remove(str.Length-1, 1);
 			int j = SkillData.arrays[i+2].unlock/100-1;
 			int k = SkillData.arrays[i+2].unlock%100-1;
-			if(j <= define._worldno && k <= define._stageno) {
+			if(j < define._worldno || (j == define._worldno && k <= define._stageno)) {
 				m_world_skilllock[i].spriteName = string.Format("{0}{1}", str, "0");
 			}
 			else {
@@ -327,7 +327,7 @@ public class GameLobby : GameBasic {
 			str = str.Remove(str.Length-1, 1);
 			int j = ArmyData.arrays[define._armyindex[1+i]-1].unlock/100-1;
 			int k = ArmyData.arrays[define._armyindex[1+i]-1].unlock%100-1;
-			if(j <= define._worldno && k <= define._stageno) {
+			if(j < define._worldno || (j == define._worldno && k <= define._stageno)) {
 				m_world_armylock[i].spriteName = string.Format("{0}{1}", str, "0");
 			}
 			else {
@@ -422,7 +422,7 @@ public class GameLobby : GameBasic {
 			weaponDB = WeaponData.arrays[i];
 			int wl = weaponDB.unlock/100;
 			int wr = weaponDB.unlock%100;
-			if((wl <= define._worldno+1) && (wr <= define._stageno+1))
+			if((wl < define._worldno+1) || (wl == define._worldno+1 && wr <= define._stageno+1))
 				m_weaponitems[cnt].gameObject.SetActive(true);
 			else {
 				m_weaponitems[cnt].gameObject.SetActive(false);
