@@ -174,7 +174,7 @@ public class GameLobby : GameBasic {
 	// Update is called once per frame
 	void Update () {
 
-		if(AlertWindow.m_alertobject == null && Input.GetKey(KeyCode.Escape)) 
+		if(AlertWindow.m_alertobject == null && Input.GetKeyDown(KeyCode.Escape)) 
 		{
 			if(m_tstoreask != null) {
 				onClickGetMore();

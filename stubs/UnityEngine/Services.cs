@@ -138,6 +138,8 @@ namespace UnityEngine
 		public static Touch[] touches = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
 		public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
+		/// <summary>A key is down for one frame only here, so it is held on the frame it goes down.</summary>
+		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && s_mouse; }
 
 		// host side: the player program sets input before a frame
