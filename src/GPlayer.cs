@@ -567,7 +567,7 @@ public class GPlayer : GObject {
 				int attacknum = 0;
 				foreach (GameObject mao in objs) {
 					float mydist = mao.transform.position.x - nearobj.transform.position.x;
-					if (Mathf.Abs(mydist) < 30) {
+					if (Mathf.Abs(mydist) < 30 && mao.GetComponent<GSoldier>().m_chp > 0) {
 						Vector3 vt = mao.transform.position;
 						GameObject hitobj = GameRuns.find_charobj("prefabs/blood01@2x");
 						hitobj.transform.position = new Vector3(vt.x,FindCamY(vt.y+40),-1.0f);

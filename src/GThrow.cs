@@ -95,7 +95,7 @@ public class GThrow : MonoBehaviour
 						break;
 					}
 					float distance = Mathf.Abs (m_target.x - mob.transform.position.x);
-					if (distance < 50f) {
+					if (distance < 50f && mob.GetComponent<GObject>().m_chp > 0) {
 						mob.SendMessage("set_damage", m_atk, SendMessageOptions.DontRequireReceiver);
 						cnt++;
 					}
