@@ -49,6 +49,7 @@ public class UIPanelMoreGameContents : MonoBehaviour
 
 			// Wait for download to complete
 			yield return www;
+			if( www.error != null ) break;
 			
 			// assign texture
 			www.LoadImageIntoTexture( (Texture2D)m_tex.mainTexture );
