@@ -51,12 +51,8 @@ public class BattleTests : GameTest
 
 	static GSoldier FirstOf(string tag)
 	{
-		foreach (GameObject go in GameObject.FindGameObjectsWithTag(tag))
-		{
-			GSoldier soldier = go.GetComponent<GSoldier>();
-			if (soldier != null && !(soldier is GEnemyHome)) return soldier;
-		}
-		return null;
+		GSoldier[] soldiers = Soldiers(tag);
+		return soldiers.Length > 0 ? soldiers[0] : null;
 	}
 
 	[Fact]
@@ -160,7 +156,7 @@ public class BattleTests : GameTest
 		GameObject state = GameObject.FindWithTag("GameState");
 		int goblin = 0; // a literal 0 would pick the SendMessageOptions overload
 		for (int i = 0; i < 5; i++) state.SendMessage("create_enemy", goblin);
-		GSoldier[] goblins = Array.ConvertAll(Array.FindAll(GameObject.FindGameObjectsWithTag("Mob"), go => !(go.GetComponent<GSoldier>() is GEnemyHome)), go => go.GetComponent<GSoldier>());
+		GSoldier[] goblins = Soldiers("Mob");
 		for (int i = 0; i < 5; i++)
 		{
 			goblins[i].m_speed = 0;
