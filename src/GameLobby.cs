@@ -124,12 +124,12 @@ public class GameLobby : GameBasic {
 		define.Instance.read_information();
 		define.Instance.PlayBGM(m_bgm);
 
-		foreach(UIPanel uIPanel in m_panels) {
-			if(uIPanel == m_panels[4] ||
-				uIPanel == m_panels[5] ||
-				uIPanel == m_panels[6])
+		foreach(UIPanel panel in m_panels) {
+			if(panel == m_panels[4] ||
+				panel == m_panels[5] ||
+				panel == m_panels[6])
 				continue;
-			uIPanel.transform.localScale = new Vector3(define.ratiox, define.ratioy, 1.0f);
+			panel.transform.localScale = new Vector3(define.ratiox, define.ratioy, 1.0f);
 		}
 		set_scale_scrollviews(define.ratiox, define.ratioy);
 
@@ -149,22 +149,22 @@ public class GameLobby : GameBasic {
 			m_panels[4+i].transform.position = pos;
 		}
 
-		foreach(GameObject gameObject in m_scrollAnchors) {
-			gameObject.transform.localScale = new Vector3(ratx, raty, 1.0f);
+		foreach(GameObject anchor in m_scrollAnchors) {
+			anchor.transform.localScale = new Vector3(ratx, raty, 1.0f);
 		}
-		foreach(UIPanel uIPanel in m_scrollPanels) {
-			Vector4 vec4 = uIPanel.clipRange;
+		foreach(UIPanel panel in m_scrollPanels) {
+			Vector4 vec4 = panel.clipRange;
 			vec4.z *= ratx;
 			vec4.w *= raty;
-			uIPanel.clipRange = vec4;
+			panel.clipRange = vec4;
 
 			if(define.ratioy > 1) {
-				Vector3 pos = uIPanel.transform.localPosition;
-				uIPanel.transform.localPosition = new Vector3(pos.x, pos.y * define.ratioy, pos.z);
+				Vector3 pos = panel.transform.localPosition;
+				panel.transform.localPosition = new Vector3(pos.x, pos.y * define.ratioy, pos.z);
 			}
 		}
-		foreach(GameObject gameObject in m_scrollGrids) {
-			gameObject.transform.localScale = new Vector3(ratx, raty, 1.0f);
+		foreach(GameObject grid in m_scrollGrids) {
+			grid.transform.localScale = new Vector3(ratx, raty, 1.0f);
 		}
 	}
 
@@ -299,8 +299,8 @@ public class GameLobby : GameBasic {
 		define.Instance.set_active_collider(m_worldpopup[wrd].gameObject, true);
 		define.Instance.set_collider(m_panels[0].gameObject, false);
 
-		UIImageButton[] uIImageButton = m_worldpopup[define._worldno].GetComponentsInChildren<UIImageButton>();
-		foreach(UIImageButton ux in uIImageButton) {
+		UIImageButton[] buttons = m_worldpopup[define._worldno].GetComponentsInChildren<UIImageButton>();
+		foreach(UIImageButton ux in buttons) {
 			if(ux.name.Contains("butZone")) {
 				if(wrd > define._worldno || stage > define._stageno) {
 					ux.gameObject.SetActive(false);
@@ -337,8 +337,8 @@ public class GameLobby : GameBasic {
 		}
 
 		stage = 0;
-		UISprite[] uIImageButton2 = m_worldpopup[define._worldno].GetComponentsInChildren<UISprite>();
-		foreach(UISprite ux in uIImageButton2) {
+		UISprite[] sprites = m_worldpopup[define._worldno].GetComponentsInChildren<UISprite>();
+		foreach(UISprite ux in sprites) {
 			if(ux.name.Contains("flag")) {
 				if(wrd > define._worldno || stage >= define._stageno) {
 					ux.gameObject.SetActive(false);
@@ -1125,15 +1125,15 @@ public class GameLobby : GameBasic {
 			define._selected_army[index] = 0;
 
 			// rearrange
-			int[] wstring = new int[5];
+			int[] rearranged = new int[5];
 			int cnt1=0, cnt2=0;
 			for(; cnt1<5 ; cnt1++) {
 				if(define._selected_army[cnt1] > 0) {
-					wstring[cnt2++] = define._selected_army[cnt1];
+					rearranged[cnt2++] = define._selected_army[cnt1];
 				}
 			}
 			for(int cnt = 0 ; cnt<5 ; cnt++) {
-				define._selected_army[cnt] = wstring[cnt];
+				define._selected_army[cnt] = rearranged[cnt];
 			}
 
 			set_battleready_panel();
@@ -1146,15 +1146,15 @@ public class GameLobby : GameBasic {
 		if(define._selected_skill[index] > 0) {
 			define._selected_skill[index] = 0;
 			// rearrange
-			int[] wstring = new int[2];
+			int[] rearranged = new int[2];
 			int cnt1=0, cnt2=0;
 			for(; cnt1<2 ; cnt1++) {
 				if(define._selected_skill[cnt1] > 0) {
-					wstring[cnt2++] = define._selected_skill[cnt1];
+					rearranged[cnt2++] = define._selected_skill[cnt1];
 				}
 			}
 			for(int cnt = 0 ; cnt<2 ; cnt++) {
-				define._selected_skill[cnt] = wstring[cnt];
+				define._selected_skill[cnt] = rearranged[cnt];
 			}
 
 			set_battleready_panel();
