@@ -38,10 +38,10 @@ public class define
 			screenwidth /= 2;
 			screenheight /= 2;
 		}
-        screenhalfx = (int)(screenwidth / 2);
-        screenhalfy = (int)(screenheight / 2);
-        ratiox = (float)screenwidth / 960.0f;
-        ratioy = (float)screenheight / 640.0f;
+        screenhalfx = screenwidth / 2;
+        screenhalfy = screenheight / 2;
+        ratiox = screenwidth / 960.0f;
+        ratioy = screenheight / 640.0f;
 
         // Seeds level 1 for the first two skills, the first troop and the first weapon, and
         // selects the first troop and skill.
@@ -357,8 +357,8 @@ public class define
                                          float x, float y, float w, float h, 
                                          float u, float v, float uw, float vw)
     {
-        float image_w = (float)tex.width;
-        float image_h = (float)tex.height;
+        float image_w = tex.width;
+        float image_h = tex.height;
         m_rect0.Set(x, y, w, h);
         // v is measured from the top in pixels while texture coordinates start at the bottom, so
         // it is flipped: for a texture 256 high, v 0 and vw 64 give 0.75. The two Rect fields are
@@ -484,8 +484,8 @@ public class define
 	public static int screenheight = 640;
 	public static int screenhalfx = screenwidth / 2;
 	public static int screenhalfy = screenheight / 2;
-	public static float ratiox = (float)screenwidth / 960.0f;
-	public static float ratioy = (float)screenheight / 640.0f;
+	public static float ratiox = screenwidth / 960.0f;
+	public static float ratioy = screenheight / 640.0f;
 
 	public static int _isreview;
 	public static int _prologue = 0;
