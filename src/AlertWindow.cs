@@ -109,9 +109,9 @@ public class AlertWindow : MonoBehaviour {
 				}
 			}
 
-			GameObject collider = GameObject.Find("Panel - AlertWindow");
-			if( collider != null ) {
-				UIPanel panel = collider.GetComponent<UIPanel>();
+			GameObject alertpanel = GameObject.Find("Panel - AlertWindow");
+			if( alertpanel != null ) {
+				UIPanel panel = alertpanel.GetComponent<UIPanel>();
 				if( panel != null ) {
 					panel.transform.localScale = new Vector3(define.ratiox, define.ratioy, 1f);
 				}

@@ -152,19 +152,19 @@ public class GameTitle : GameBasic {
 
 		// The returned index picks the action: 0 opens the reset confirmation (panel 2) and
 		// disables panel 1's colliders, 1 toggles sound, 2 toggles music.
-		int ret = define.Instance.GetIndexFromString(type, "butOptionMember");
-		if ( ret == 0 ) {
+		int index = define.Instance.GetIndexFromString(type, "butOptionMember");
+		if ( index == 0 ) {
 			define.Instance.set_active_collider( m_panels[2].gameObject, true);
 			define.Instance.set_collider( m_panels[1].gameObject, false);
 		}
-		else if ( ret == 1 ) {
+		else if ( index == 1 ) {
 			define._enablesound = !define._enablesound;
 			m_check_sound.gameObject.SetActive(define._enablesound);
 			// Saved at once so the toggle persists even if the screen is left without pressing
 			// Back.
 			define.Instance.save_option();
 		}
-		else if ( ret == 2 ) {
+		else if ( index == 2 ) {
 			define._enablemusic = !define._enablemusic;
 			m_check_music.gameObject.SetActive(define._enablemusic);
 			define.Instance.save_option();

@@ -43,10 +43,10 @@ public class UIPanelAdsReward : MonoBehaviour {
 
 	void initialize()
 	{
-		RegenData tmp = new RegenData();
-		tmp.read_regen(define._worldno,define._stageno);
+		RegenData regen = new RegenData();
+		regen.read_regen(define._worldno,define._stageno);
 		// The cast truncates, so an award of 12 gives 14.4, which becomes 14 coins.
-		int awardcoin = (int)(tmp.awardcoin*1.2f);
+		int awardcoin = (int)(regen.awardcoin*1.2f);
 
 		define._coin += awardcoin;
 		GameLobby.GetGameLobby().set_coinText();

@@ -183,27 +183,27 @@ public class UIPanelBattleReady : MonoBehaviour
 		GameRuns.m_worldno = GameLobby.m_current_worldno;
 		GameRuns.m_stageno = GameLobby.m_currentselect_zone;
 
-		int 		bcheck = 0;
+		int 		count = 0;
 		for(int j=0; j<5; j++)
 		{
 			if(define._selected_army[j] > 0)
 			{
-				bcheck++;
+				count++;
 			}
 		}
 		// With no unit picked, the method returns without saving or loading the scene, although
 		// the sound has already played and the stage numbers have already been set.
-		if(bcheck == 0)
+		if(count == 0)
 			return;
 		for(int j=0; j<2; j++)
 		{
 			if(define._selected_skill[j] > 0)
 			{
-				bcheck++;
+				count++;
 			}
 		}
 	
-		if(bcheck == 0)
+		if(count == 0)
 			return;
 		define.Instance.save_information();
 

@@ -83,14 +83,14 @@ public class UIPanelMessagebox : MonoBehaviour
 		{
 			Destroy(m_instance.gameObject);
 		}
-		GameObject prefab = Instantiate(Resources.Load("panel/PanelMessagebox")) as GameObject;		
-		prefab.transform.parent = parent;
+		GameObject panel = Instantiate(Resources.Load("panel/PanelMessagebox")) as GameObject;		
+		panel.transform.parent = parent;
         // Scale and position are reset after parenting, so the panel sits at the parent's origin
         // at unit scale.
-        prefab.transform.localScale = new Vector3(1, 1, 1);
-		prefab.transform.localPosition = new Vector3(0, 0, 0);
-		prefab.SetActive(true);
-        m_instance = prefab.GetComponent<UIPanelMessagebox>();
+        panel.transform.localScale = new Vector3(1, 1, 1);
+		panel.transform.localPosition = new Vector3(0, 0, 0);
+		panel.SetActive(true);
+        m_instance = panel.GetComponent<UIPanelMessagebox>();
 		m_instance.SetMessagge(msg, attribut, type, hook);
 	}
 

@@ -78,20 +78,20 @@ public class UIPanelUnlockHero : MonoBehaviour {
 		}
 
 		if( !m_unlock_unlock.gameObject.activeSelf ) {       
-			string s1 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index );
-			string s2 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index );
-			string s3 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
-			string s4 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
-			define.Instance.set_image_NGUIImageButton( m_unlock_icon1, s1, s2 );
-			define.Instance.set_image_NGUIImageButton( m_unlock_icon2, s3, s4 );
+			string image1 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index );
+			string imagedown1 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index );
+			string image2 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
+			string imagedown2 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
+			define.Instance.set_image_NGUIImageButton( m_unlock_icon1, image1, imagedown1 );
+			define.Instance.set_image_NGUIImageButton( m_unlock_icon2, image2, imagedown2 );
 		}
 		else {
-			string s1 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index );
-			string s2 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index );
-			string s3 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
-			string s4 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
-			define.Instance.set_image_NGUIImageButton( m_unlock_icon1, s1, s2 );
-			define.Instance.set_image_NGUIImageButton( m_unlock_icon2, s3, s4 );
+			string image1 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index );
+			string imagedown1 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index );
+			string image2 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
+			string imagedown2 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
+			define.Instance.set_image_NGUIImageButton( m_unlock_icon1, image1, imagedown1 );
+			define.Instance.set_image_NGUIImageButton( m_unlock_icon2, image2, imagedown2 );
 		}
 	}
 
@@ -105,20 +105,20 @@ public class UIPanelUnlockHero : MonoBehaviour {
 		m_lobby.play_wave( 0 );
 		m_unlock_selected = ( go == m_unlock_icon1.gameObject ) ? 0 : 1;
 		if( m_unlock_selected == 0 ){
-			string s1 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index );
-			string s2 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index );
-			string s3 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
-			string s4 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
-			define.Instance.set_image_NGUIImageButton( m_unlock_icon1, s1, s2 );
-			define.Instance.set_image_NGUIImageButton( m_unlock_icon2, s3, s4 );
+			string image1 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index );
+			string imagedown1 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index );
+			string image2 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
+			string imagedown2 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index + 1);
+			define.Instance.set_image_NGUIImageButton( m_unlock_icon1, image1, imagedown1 );
+			define.Instance.set_image_NGUIImageButton( m_unlock_icon2, image2, imagedown2 );
 		}
 		else{
-			string s1 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index );
-			string s2 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index );
-			string s3 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index + 1);
-			string s4 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index + 1);
-			define.Instance.set_image_NGUIImageButton( m_unlock_icon1, s1, s2 );
-			define.Instance.set_image_NGUIImageButton( m_unlock_icon2, s3, s4 );
+			string image1 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index );
+			string imagedown1 = string.Format( "herochoice{0:00}_1@2x", m_unlock_index );
+			string image2 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index + 1);
+			string imagedown2 = string.Format( "herochoice{0:00}_0@2x", m_unlock_index + 1);
+			define.Instance.set_image_NGUIImageButton( m_unlock_icon1, image1, imagedown1 );
+			define.Instance.set_image_NGUIImageButton( m_unlock_icon2, image2, imagedown2 );
 		}
 	}
 
