@@ -93,13 +93,13 @@ public class GSoldier : GObject
 			m_shadow = (GameObject)Instantiate(Resources.Load("prefabs/shadow")
 			                                        , transform.position, Quaternion.identity);
 			m_shadowrender = m_shadow.GetComponent<SpriteRenderer>();
-			float add_scale = 0.6f;
+			float shadow_scale = 0.6f;
 			if (m_type == BKind.Enemy) {
 				if (m_kind == 5 || m_kind == 12 || m_kind == 18 || m_kind == 24 || m_kind == 30) {
-					add_scale = 1.0f;
+					shadow_scale = 1.0f;
 				}
 			}
-			m_shadow.transform.localScale = new Vector3(add_scale, add_scale, add_scale);
+			m_shadow.transform.localScale = new Vector3(shadow_scale, shadow_scale, shadow_scale);
 		}
 		else {
 			Vector3 pos = m_shadow.transform.position;
@@ -204,23 +204,23 @@ public class GSoldier : GObject
 		Vector3 pos = transform.position;
 
 		// 味方を攻撃
-		if (m_style == 3) {
-			float	min_to_val = 0.0f;
-			GObject	min_to_obj = null;
+		if (m_style == (int)MobDB.MKind.SingleHeal) {
+			float	max_to_val = 0.0f;
+			GObject	max_to_obj = null;
 			GameObject[] mobs = GameObject.FindGameObjectsWithTag(tagname);
 			foreach (GameObject mob in mobs) {
 				float to = mob.transform.position.x - pos.x;
-				if (attack_direction(to) && Mathf.Abs(to) > min_to_val) {
+				if (attack_direction(to) && Mathf.Abs(to) > max_to_val) {
 					GObject marmy = mob.GetComponent<GObject>();
 					if (marmy.m_chp > 0) {
-						min_to_val = Mathf.Abs(to);
-						min_to_obj = marmy;
+						max_to_val = Mathf.Abs(to);
+						max_to_obj = marmy;
 					}
 				}
 			}
-			if (min_to_obj != null) {
-				if (min_to_val <= m_range) {
-					GObject minhp = min_to_obj;
+			if (max_to_obj != null) {
+				if (max_to_val <= m_range) {
+					GObject minhp = max_to_obj;
 					foreach (GameObject mob in mobs) {
 						float to = mob.transform.position.x - pos.x;
 						if (Mathf.Abs(to) < m_range) {
@@ -248,7 +248,7 @@ public class GSoldier : GObject
 			}
 		}
 		// プレイヤー攻撃
-		else if (m_style == 5) {
+		else if (m_style == (int)MobDB.MKind.MultiHeal) {
 			float to = m_player.transform.position.x - pos.x;
 			if (to > 0 && Mathf.Abs(to) < m_range) {
 				GameObject[] mobs = GameObject.FindGameObjectsWithTag(tagname);
@@ -267,7 +267,7 @@ public class GSoldier : GObject
 			}
 		}
 		// クリスタル
-		else if (m_style == 4) {
+		else if (m_style == (int)MobDB.MKind.NoneAttack) {
 			GameObject[] mobs = GameObject.FindGameObjectsWithTag(tagname);
 			foreach (GameObject mob in mobs) {
 				float to = mob.transform.position.x - transform.position.x;
@@ -286,7 +286,7 @@ public class GSoldier : GObject
 		}
 		else {
 			int cnt = 0;
-			if (m_style == 2 || m_style == 0) {
+			if (m_style == (int)MobDB.MKind.SplashAttack || m_style == (int)MobDB.MKind.SingleAttack) {
 				float	nearest_value = 100000f;
 				GameObject	obj = null;
 				GameObject[] mobs = GameObject.FindGameObjectsWithTag(opptagn);
@@ -305,7 +305,7 @@ public class GSoldier : GObject
 				// キャラをみつけた.
 				if (obj != null) {
 					// 単体.
-					if (m_style == 0) {
+					if (m_style == (int)MobDB.MKind.SingleAttack) {
 						m_hits.Add(obj.GetComponent<GObject>());
 					}
 					// 連続.
@@ -363,17 +363,17 @@ public class GSoldier : GObject
 				m_hpgage_timer = 0f;
 			}
 			if (m_chp > 0 && GPlayer.m_gameover == 0) {
-				Vector3 temp = m_player.GetScreenPosition(transform.position);
-				float add  = define.rbd;
+				Vector3 screenpos = m_player.GetScreenPosition(transform.position);
+				float scale  = define.rbd;
 				float hp    = (float)m_chp / (float)m_mhp;
-				float posY = (float)define.screenheight - temp.y - (84f / add) * define.ratioy;
+				float posY = (float)define.screenheight - screenpos.y - (84f / scale) * define.ratioy;
 				define.Instance.DrawTextureWithTexCoords(GPlayer.m_texhp,
-				                                         temp.x - (27.0f / add) * define.ratiox, posY,
-				                                         (54.0f / add) * define.ratiox, (6f / add) * define.ratioy,
+				                                         screenpos.x - (27.0f / scale) * define.ratiox, posY,
+				                                         (54.0f / scale) * define.ratiox, (6f / scale) * define.ratioy,
 				                                         0.0f, 0.0f, 54f, 6f);
 				define.Instance.DrawTextureWithTexCoords(GPlayer.m_texhp,
-				                                         temp.x - (27.0f / add) * define.ratiox, posY,
-				                                         (54.0f / add) * hp * define.ratiox, (6f / add) * define.ratioy,
+				                                         screenpos.x - (27.0f / scale) * define.ratiox, posY,
+				                                         (54.0f / scale) * hp * define.ratiox, (6f / scale) * define.ratioy,
 				                                         0.0f, m_type == BKind.Enemy ? 12f : 6f, 54f * hp, 6f);
 			}
 		}
@@ -649,7 +649,7 @@ public class GSoldier : GObject
 			hitpoint = (int)(hitpoint * 1.5f);
 		}
 
-		if (m_style == 3) {
+		if (m_style == (int)MobDB.MKind.SingleHeal) {
 			foreach (GObject target in m_hits) {
 				float fvalue = (target.transform.position.x - transform.position.x) * (m_type == BKind.Enemy ? -1f : 1f);
 				if (fvalue >= 0f && fvalue <= m_range && target.m_chp > 0) {
@@ -664,7 +664,7 @@ public class GSoldier : GObject
 			}
 		}
 		// プレイヤーは全員回復.
-		else if (m_style == 5) {
+		else if (m_style == (int)MobDB.MKind.MultiHeal) {
 			foreach (GObject target in m_hits) {
 				if (target.m_chp > 0) {
 					target.add_hp(hitpoint);
@@ -711,11 +711,11 @@ public class GSoldier : GObject
 						target.addFlag(EF_BLOWPER);
 					}
 					
-					int add = (m_type == BKind.Army) ? 1 : -1;
+					int dir = (m_type == BKind.Army) ? 1 : -1;
 					GameObject hitpoint_effect = GameRuns.find_charobj("prefabs/blood01@2x");
 					hitpoint_effect.transform.position = 
 						new Vector3(pos.x, GPlayer.FindCamY(pos.y+40f), -1);
-					hitpoint_effect.transform.localScale = new Vector3(add * define.rbd, define.rbd, 1);
+					hitpoint_effect.transform.localScale = new Vector3(dir * define.rbd, define.rbd, 1);
 					hitpoint_effect.SendMessage("initialize", false, SendMessageOptions.DontRequireReceiver);
 				}
 			}
