@@ -61,10 +61,10 @@ public class GThrow : MonoBehaviour
 					GObject gobj = mob.GetComponent<GObject>();
 					if (gobj.m_idnr == m_targetIdnr) {
 						mob.SendMessage("set_damage", m_atk, SendMessageOptions.DontRequireReceiver);
-						GameObject hitpoint = (GameObject)Instantiate(Resources.Load("prefabs/blood01@2x")
+						GameObject effect = (GameObject)Instantiate(Resources.Load("prefabs/blood01@2x")
 						                                              , new Vector3(mob.transform.position.x, GPlayer.FindCamY(mob.transform.position.y+40f), -1)
 						                                              , Quaternion.identity);
-						hitpoint.transform.localScale = new Vector3(1.0f * define.rbd, 1.0f * define.rbd, 1.0f);
+						effect.transform.localScale = new Vector3(1.0f * define.rbd, 1.0f * define.rbd, 1.0f);
 						break;
 					}
 				}
@@ -76,18 +76,18 @@ public class GThrow : MonoBehaviour
 			if (m_delta >= 1.0f) {
 				m_delta = 1.0f;
 			}
-			Vector2 temp = define.Instance.GetBezierCurv2D(m_position1, m_position2, m_position3, m_delta);
-			pos.x = temp.x;
-			pos.y = temp.y;
+			Vector2 point = define.Instance.GetBezierCurv2D(m_position1, m_position2, m_position3, m_delta);
+			pos.x = point.x;
+			pos.y = point.y;
 			transform.position = pos;
 			
 			if (m_delta >= 1.0f) {
 				m_livetimer = 0f;
 				int cnt = 0;
-				GameObject hitpoint = (GameObject)Instantiate(Resources.Load("prefabs/bombef@2x")
+				GameObject effect = (GameObject)Instantiate(Resources.Load("prefabs/bombef@2x")
 				                                              , new Vector3(m_target.x, m_target.y, 0)
 				                                              , Quaternion.identity);
-				hitpoint.transform.localScale = new Vector3(1.0f * define.rbd, 1.0f * define.rbd, 1.0f);
+				effect.transform.localScale = new Vector3(1.0f * define.rbd, 1.0f * define.rbd, 1.0f);
 				
 				GameObject[] mobs = GameObject.FindGameObjectsWithTag(m_targetTag);
 				foreach (GameObject mob in mobs) {
@@ -132,13 +132,13 @@ public class GThrow : MonoBehaviour
 		m_velocity.y = m_target.y - transform.position.y;
 		m_velocity.z = 0;
 		m_velocity.Normalize ();
-		float width			= define.rbd;
-		transform.localScale = new Vector3(m_velocity.x > 0.0f ? width:-width, width, width);
+		float scale			= define.rbd;
+		transform.localScale = new Vector3(m_velocity.x > 0.0f ? scale:-scale, scale, scale);
 		
 		// 回転.
-		float a = 57.29578f * define.Instance.get_angle(transform.position.x, transform.position.y, 
+		float angle = Mathf.Rad2Deg * define.Instance.get_angle(transform.position.x, transform.position.y, 
 		                                         m_target.x, m_target.y);
-		transform.localRotation = Quaternion.AngleAxis(-a, Vector3.forward);
+		transform.localRotation = Quaternion.AngleAxis(-angle, Vector3.forward);
 
 		// ベジェ設定.
 		m_delta = 0f;
