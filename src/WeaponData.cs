@@ -27,8 +27,8 @@ public class WeaponData
             for (int k = 0; k < length2; k += 2)
             {
                 int skilldx = int.Parse(texts2[k + 0]);
-                int skilllv = int.Parse(texts2[k + 1]);
-                weapon.incskl[skilldx] = skilllv / 100.0f;
+                int percent = int.Parse(texts2[k + 1]);
+                weapon.incskl[skilldx] = percent / 100.0f;
             }
         }
     }
