@@ -120,7 +120,7 @@ public class GameRuns : GameBasic
 		define.Instance.PlayBGM(m_bgm);
 		
 		m_slider_enemyhome.sliderValue = 0.0f;
-		Object spawnObject0 = Object.Instantiate(Resources.Load("prefabs/Landscape" + m_worldno));
+		Object.Instantiate(Resources.Load("prefabs/Landscape" + m_worldno));
 
 		for(int i = 0; i < 5; i++)
 		{
@@ -132,12 +132,12 @@ public class GameRuns : GameBasic
 			}
 			else
 			{
-				string str0 = string.Format("army{0:00}_1@2x", define._selected_army[i] - 1);
-				string str1 = string.Format("army{0:00}_0@2x", define._selected_army[i] - 1);
-				define.Instance.set_image_NGUIImageButton(m_armys_button[i], str0, str0);
+				string imagename = string.Format("army{0:00}_1@2x", define._selected_army[i] - 1);
+				string backimagename = string.Format("army{0:00}_0@2x", define._selected_army[i] - 1);
+				define.Instance.set_image_NGUIImageButton(m_armys_button[i], imagename, imagename);
 				
 				m_armys_slider[i].sliderValue = 0.0f;
-				define.Instance.set_image_NGUISlider(m_armys_slider[i], str1, str0);
+				define.Instance.set_image_NGUISlider(m_armys_slider[i], backimagename, imagename);
 			}
 		}
 		{
@@ -160,7 +160,7 @@ public class GameRuns : GameBasic
 			{
 				string strprefabs = string.Format("prefabs/a{0:00}@2x", define._selected_army[i] - 1);
 				spawnObject = Object.Instantiate(Resources.Load(strprefabs));
-				GameObject charobj = (GameObject)((spawnObject as GameObject));
+				GameObject charobj = spawnObject as GameObject;
 				charobj.SetActive(false);
 				m_prefabs.Add(charobj);
 			}
@@ -178,7 +178,7 @@ public class GameRuns : GameBasic
 				
 				string strprefabs = string.Format("prefabs/m{0:00}@2x", mobidx);
 				spawnObject = Object.Instantiate(Resources.Load(strprefabs));
-				GameObject charobj = (GameObject)((spawnObject as GameObject));
+				GameObject charobj = spawnObject as GameObject;
 				charobj.SetActive(false);
 				m_prefabs.Add(charobj);
 			}
@@ -188,7 +188,7 @@ public class GameRuns : GameBasic
 		{
 			string strprefabs = string.Format("prefabs/m{0:00}@2x", m_regen.boss);
 			spawnObject = Object.Instantiate(Resources.Load(strprefabs));
-			GameObject charobj = (GameObject)((spawnObject as GameObject));
+			GameObject charobj = spawnObject as GameObject;
 			charobj.SetActive(false);
 			m_prefabs.Add(charobj);
 		}
@@ -196,31 +196,31 @@ public class GameRuns : GameBasic
 		busemob = null;
 		{
 			spawnObject = Object.Instantiate(Resources.Load("prefabs/dropitem_gold@2x"));
-			GameObject charobj = (GameObject)((spawnObject as GameObject));
+			GameObject charobj = spawnObject as GameObject;
 			charobj.SetActive(false);
 			m_prefabs.Add(charobj);
 		}
 		{
 			spawnObject = Object.Instantiate(Resources.Load("prefabs/dropitem_meat@2x"));
-			GameObject charobj = (GameObject)((spawnObject as GameObject));
+			GameObject charobj = spawnObject as GameObject;
 			charobj.SetActive(false);
 			m_prefabs.Add(charobj);
 		}
 		{
 			spawnObject = Object.Instantiate(Resources.Load("prefabs/dropitem_jewel@2x"));
-			GameObject charobj = (GameObject)((spawnObject as GameObject));
+			GameObject charobj = spawnObject as GameObject;
 			charobj.SetActive(false);
 			m_prefabs.Add(charobj);
 		}
 		{
 			spawnObject = Object.Instantiate(Resources.Load("prefabs/blood01@2x"));
-			GameObject charobj = (GameObject)((spawnObject as GameObject));
+			GameObject charobj = spawnObject as GameObject;
 			charobj.SetActive(false);
 			m_prefabs.Add(charobj);
 		}
 		{
 			spawnObject = Object.Instantiate(Resources.Load("prefabs/homedamage@2x"));
-			GameObject charobj = (GameObject)((spawnObject as GameObject));
+			GameObject charobj = spawnObject as GameObject;
 			charobj.SetActive(false);
 			m_prefabs.Add(charobj);
 		}
@@ -444,10 +444,10 @@ public class GameRuns : GameBasic
 
 			soldier.m_atk = (int)(mob.atk * m_regen.atkup);
 			soldier.m_chp = soldier.m_mhp = (int)(mob.hp * m_regen.chpup);
-			soldier.m_speed = 50.0f * mob.movespeed;
+			soldier.m_speed = GSoldier.MOVESPEED * mob.movespeed;
 			soldier.m_blowed = mob.blowed;
 			soldier.m_blowatk = mob.blowatk;
-			soldier.m_range = 60.0f * mob.range;
+			soldier.m_range = GSoldier.RANGE * mob.range;
 			soldier.m_style = mob.kind;
 			soldier.m_atktype = mob.atktype;
 			soldier.m_ishero = mob.ishero;
@@ -455,7 +455,7 @@ public class GameRuns : GameBasic
 			{
 				GPlayer.m_bossclr = soldier;
 			}
-			if ((m_enemycount = m_enemycount + 1) >= 20000)
+			if (++m_enemycount >= 20000)
 			{
 				m_enemycount = 11;
 			}
@@ -482,15 +482,15 @@ public class GameRuns : GameBasic
 			
 			soldier.m_atk = (int) (ArmyData.get_atk(kind, iLv) * wd.incatk);
 			soldier.m_chp = soldier.m_mhp = (int) (ArmyData.get_hp(kind, iLv) * wd.inchp);
-			soldier.m_speed = 50.0f * mob.movespeed * wd.incmove;
-			soldier.m_range = 60.0f * mob.range;
+			soldier.m_speed = GSoldier.MOVESPEED * mob.movespeed * wd.incmove;
+			soldier.m_range = GSoldier.RANGE * mob.range;
 			soldier.m_blowed = mob.blowed;
 			soldier.m_blowatk = mob.blowatk;
 			soldier.m_style = mob.kind;
 			soldier.m_atktype = mob.atktype;
 			soldier.m_ishero = mob.ishero;
 			
-			if ((m_enemycount = m_enemycount + 1) >= 20000)
+			if (++m_enemycount >= 20000)
 			{
 				m_enemycount = 11;
 			}
@@ -542,7 +542,7 @@ public class GameRuns : GameBasic
 		
 		Object spawnObject;
 		spawnObject = Object.Instantiate(Resources.Load(prefabsName));
-		GameObject charobj = (GameObject)((spawnObject as GameObject));
+		GameObject charobj = spawnObject as GameObject;
 		if (charobj != null)
 		{
 			GameRuns.m_prefabs.Add(charobj);
