@@ -222,8 +222,8 @@ public class GPlayer : GObject {
 				int currentatk = get_currentatk(2);
 				GameObject[] objs = GameObject.FindGameObjectsWithTag("Mob");
 				if (objs.Length > 0) {
-					foreach (GameObject mao in objs) {
-						GSoldier gs = mao.GetComponent<GSoldier>();
+					foreach (GameObject mob in objs) {
+						GSoldier gs = mob.GetComponent<GSoldier>();
 						if (gs.m_chp <= 0)
 							continue; // 죽은 몬스터는 공격하지 않는다!
 						int pass = 0;
@@ -234,14 +234,14 @@ public class GPlayer : GObject {
 							}
 						}
 						if (pass > 0) continue; // 안되!
-						float mydist = mao.transform.position.x - ext.position.x;
-						float mydist2 = mao.transform.position.x - this.transform.position.x;
+						float mydist = mob.transform.position.x - ext.position.x;
+						float mydist2 = mob.transform.position.x - this.transform.position.x;
 						if (Mathf.Abs(mydist) < dist_check || Mathf.Abs(mydist2) < m_range) { // 플레어 정렬도 감안하시!
 							m_throwhits.Add(gs.m_idnr);
 							if (m_throwhits.Count <= 5) {
-								mao.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);
+								mob.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);
 								gs.addFlag(EF_BLOW);
-								Vector3 vt = mao.transform.position;
+								Vector3 vt = mob.transform.position;
 								GameObject hitobj = GameRuns.find_charobj("prefabs/blood01@2x");
 								hitobj.transform.position = new Vector3(vt.x,FindCamY(vt.y+40),-1.0f);
 								hitobj.SendMessage("initialize",false,SendMessageOptions.DontRequireReceiver);
@@ -280,7 +280,7 @@ public class GPlayer : GObject {
 	}
 
 	void Update() {
-		if (m_state == PlayerState.State_Down || (int)GameRuns.m_state > 2 || m_gameover > 0) // 다운 상태, 클리어 상태...
+		if (m_state == PlayerState.State_Down || GameRuns.m_state > GameRuns.GameState.BPause || m_gameover > 0) // 다운 상태, 클리어 상태...
 			return;
 	
 		move_player();
@@ -555,25 +555,25 @@ public class GPlayer : GObject {
 		if (objs.Length > 0) {
 			float mindist = 100000.0f;
 			GameObject nearobj = null;
-			foreach (GameObject mao in objs) {
-				GSoldier gs = mao.GetComponent<GSoldier>();
-				float mydist = mao.transform.position.x - this.transform.position.x;
+			foreach (GameObject mob in objs) {
+				GSoldier gs = mob.GetComponent<GSoldier>();
+				float mydist = mob.transform.position.x - this.transform.position.x;
 				if (mydist > 0 && mydist < rdlen && mydist < mindist && gs.m_chp > 0) {
 					mindist = mydist;
-					nearobj = mao;
+					nearobj = mob;
 				}
 			}
 			if (nearobj != null) {
 				int attacknum = 0;
-				foreach (GameObject mao in objs) {
-					float mydist = mao.transform.position.x - nearobj.transform.position.x;
-					if (Mathf.Abs(mydist) < 30 && mao.GetComponent<GSoldier>().m_chp > 0) {
-						Vector3 vt = mao.transform.position;
+				foreach (GameObject mob in objs) {
+					float mydist = mob.transform.position.x - nearobj.transform.position.x;
+					if (Mathf.Abs(mydist) < 30 && mob.GetComponent<GSoldier>().m_chp > 0) {
+						Vector3 vt = mob.transform.position;
 						GameObject hitobj = GameRuns.find_charobj("prefabs/blood01@2x");
 						hitobj.transform.position = new Vector3(vt.x,FindCamY(vt.y+40),-1.0f);
 						hitobj.transform.localScale = new Vector3(1.0f*define.rbd,1.0f*define.rbd,1);
 						hitobj.SendMessage("initialize",false,SendMessageOptions.DontRequireReceiver);
-						mao.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);	// 3명까지만 동시 피격되도록한다.
+						mob.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);	// 3명까지만 동시 피격되도록한다.
 						if (++attacknum >= 3) break;
 					}
 				}
@@ -602,13 +602,13 @@ public class GPlayer : GObject {
 				int rdlen = (int)m_range;
 				if (type == 4)
 					rdlen = (int)(rdlen*1.5f);
-				foreach (GameObject mao in objs) {
-					GSoldier gs = mao.GetComponent<GSoldier>();
-					float mydist = mao.transform.position.x - this.transform.position.x;
+				foreach (GameObject mob in objs) {
+					GSoldier gs = mob.GetComponent<GSoldier>();
+					float mydist = mob.transform.position.x - this.transform.position.x;
 					if (mydist > 0 && mydist < rdlen && gs.m_chp > 0) {
-						mao.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);
+						mob.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);
 						gs.addFlag(EF_BLOW);
-						Vector3 vt = mao.transform.position;
+						Vector3 vt = mob.transform.position;
 						GameObject hitobj = GameRuns.find_charobj("prefabs/blood01@2x");
 						hitobj.transform.position = new Vector3(vt.x,FindCamY(vt.y+40),-1.0f);
 						hitobj.SendMessage("initialize",false,SendMessageOptions.DontRequireReceiver);
@@ -655,13 +655,13 @@ public class GPlayer : GObject {
 		GameObject[] objs = GameObject.FindGameObjectsWithTag("Mob");
 		if (objs.Length > 0) {
 			int rdlen = (int)(m_range*1.8f);
-			foreach (GameObject mao in objs) {
-				GSoldier gs = mao.GetComponent<GSoldier>();
-				float mydist = mao.transform.position.x - this.transform.position.x;
+			foreach (GameObject mob in objs) {
+				GSoldier gs = mob.GetComponent<GSoldier>();
+				float mydist = mob.transform.position.x - this.transform.position.x;
 				if (mydist > 0 && mydist < rdlen && gs.m_chp > 0) {
-					mao.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);
+					mob.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);
 					gs.addFlag(EF_BLOW);
-					Vector3 vt = mao.transform.position;
+					Vector3 vt = mob.transform.position;
 					GameObject hitobj = GameRuns.find_charobj("prefabs/blood01@2x");
 					hitobj.transform.position = new Vector3(vt.x,FindCamY(vt.y+40),-1.0f);
 					hitobj.SendMessage("initialize",false,SendMessageOptions.DontRequireReceiver);
@@ -676,13 +676,13 @@ public class GPlayer : GObject {
 		GameObject[] objs = GameObject.FindGameObjectsWithTag("Mob");
 		if (objs.Length > 0) {
 			int rdlen = (int)(m_range*2.0f);
-			foreach (GameObject mao in objs) {
-				GSoldier gs = mao.GetComponent<GSoldier>();
-				float mydist = mao.transform.position.x - this.transform.position.x;
+			foreach (GameObject mob in objs) {
+				GSoldier gs = mob.GetComponent<GSoldier>();
+				float mydist = mob.transform.position.x - this.transform.position.x;
 				if (mydist > 0 && mydist < rdlen && gs.m_chp > 0) {
-					mao.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);
+					mob.SendMessage("set_damage",currentatk,SendMessageOptions.DontRequireReceiver);
 					gs.addFlag(EF_BLOW);
-					Vector3 vt = mao.transform.position;
+					Vector3 vt = mob.transform.position;
 					GameObject hitobj = GameRuns.find_charobj("prefabs/blood01@2x");
 					hitobj.transform.position = new Vector3(vt.x,FindCamY(vt.y+40),-1.0f);
 					hitobj.SendMessage("initialize",false,SendMessageOptions.DontRequireReceiver);
@@ -755,7 +755,7 @@ public class GPlayer : GObject {
 		m_butSkill[skillnr].gameObject.SetActive(false);
 		
 		string[] skillAnimNames = {"Heroskill0","Heroskill1","Heroidle","Heroskill2","Heroidle","Heroskill3","Heroskill3"};
-		set_anim((PlayerState)(6 + redefskill), skillAnimNames[redefskill]);
+		set_anim(PlayerState.State_Slash + redefskill, skillAnimNames[redefskill]);
 
 		if (m_state == PlayerState.State_DragonPower) {	// 드래곤 파워 스킬이면
 			m_runs.SendMessage("play_wave",16,SendMessageOptions.DontRequireReceiver); // skill dragonpower 사운드
