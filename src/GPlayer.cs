@@ -382,7 +382,7 @@ public class GPlayer : GObject {
 			}
 		}
 		int bhit = 0;
-		if ((int)m_state <= (int)PlayerState.State_Move) {
+		if (m_state <= PlayerState.State_Move) {
 			if (Input.GetMouseButton(0)) {
 				for (int i=0;i<2;i++) {
 					RaycastHit hit;
@@ -408,7 +408,7 @@ public class GPlayer : GObject {
 		if (bhit == 0) {
 			m_isMoveKey = 0;
 		}
-		else if ((int)m_state <= (int)PlayerState.State_Move)
+		else if (m_state <= PlayerState.State_Move)
 		{
 			if (m_isMoveKey == 0 || (m_isMoveKey != bhit)) {
 				m_isMoveKey = bhit;
@@ -726,7 +726,7 @@ public class GPlayer : GObject {
 	}
 	
 	void onClickAttack() {
-		if ((int)m_state >= (int)PlayerState.State_Attack || m_chp <= 0)
+		if (m_state >= PlayerState.State_Attack || m_chp <= 0)
 			return; // 공격, 다운 상태 등이면 조작 불가능으로 처리한다.
 
 		m_direction.x = 1.0f;
@@ -741,7 +741,7 @@ public class GPlayer : GObject {
 	}	
 	
 	void onClickSkill(string type) {
-		if ((int)m_state >= (int)PlayerState.State_Attack || m_chp <= 0)
+		if (m_state >= PlayerState.State_Attack || m_chp <= 0)
 			return; // 공격, 다운 상태 등이면 조작 불가능으로 처리한다.
 
 		m_direction.x = 1.0f;
@@ -773,7 +773,7 @@ public class GPlayer : GObject {
 	}
 	
 	void onClickMove(int type) {
-		if ((int)m_state >= (int)PlayerState.State_Attack || m_chp <= 0)
+		if (m_state >= PlayerState.State_Attack || m_chp <= 0)
 			return; // 공격, 다운 상태 등이면 조작 불가능으로 처리한다.
 		m_moveaccel = 1.0f;
 		m_direction.x = type == 1 ? -1.0f : 1.0f;
